@@ -8,6 +8,13 @@ namespace ATouchWindows
 {
     class Serial
     {
+        /// <summary>
+        /// The ids handed to Form1.updateUI; CONNECT sets the ATouch status label.
+        /// </summary>
+        public enum Status
+        {
+            CONNECT = 1
+        }
         
         public SerialPort serialPort = new SerialPort();
         Log log;
