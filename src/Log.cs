@@ -16,7 +16,15 @@ namespace ATouchWindows
             string str = string.Format(format, arg);
             str = str.Replace("\n", Environment.NewLine);
 
-            tb_log.AppendText(str);
+            // A write from a worker thread (the capture) is handed to the box's own thread.
+            if (tb_log.InvokeRequired)
+            {
+                tb_log.BeginInvoke(new Action<string>(tb_log.AppendText), str);
+            }
+            else
+            {
+                tb_log.AppendText(str);
+            }
             Console.Write(str);
         }
         public void WriteLine(string format, params Object[] arg)
