@@ -1,5 +1,5 @@
 #!/usr/bin/env python3
-"""Stand-in for the ATouch adapter on the serial line (there is no adapter hardware here).
+"""Stand-in for the adapter on the serial line (there is no adapter hardware here).
 
 It runs behind a pseudo-terminal (socat EXEC), reads the frames Message.creat builds from its
 standard input (CC DD, length = data + 1, type, data, checksum = low byte of length + type + data),
