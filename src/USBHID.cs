@@ -60,7 +60,6 @@ internal class USBHID
         /// </summary>
         private void listen_device_thread()
         {
-            isScan = true;
             List<string> deviceListBefore = new List<string>();
             List<string> deviceListAfter = new List<string>();
             List<string> path = new List<string>();
@@ -143,6 +142,7 @@ internal class USBHID
         public void listen_device(HIDDEV.DEV_TYPE dev_type)
         {
             capture_type = dev_type;
+            isScan = true;
             Thread t = new Thread(listen_device_thread);
             t.Start();
         }
@@ -188,6 +188,7 @@ internal class USBHID
                 uint mx_x_index = 0, mx_x_size = 0;
                 uint mx_y_index = 0, mx_y_size = 0;
                 uint mx_wheel_index = 0, mx_wheel_size = 0;
+                List<uint> tUsages = new List<uint>();
 
 
                 // Only the first Local Usage item decides the type: 0x06 means keyboard, 0x02
@@ -312,6 +313,7 @@ internal class USBHID
         && decoded.TagForLocal == LocalItemTag.Usage)
                         {
                             tUsage = decoded.DataValue;
+                            tUsages.Add(decoded.DataValue);
                         }
                         else if (decoded.ItemType == ItemType.Global
         && decoded.TagForGlobal == GlobalItemTag.ReportID)
@@ -341,6 +343,34 @@ internal class USBHID
                             {
                                 tmpReportIndex += tReportCount * tReportSize;
                             }
+                            else if (tMainCollectionType == 0x06 && tUsagePage == 0x01 && tUsages.Count > 1)
+                            {
+                                // Several usages in one Input item take one ReportSize field each,
+                                // in the order they are listed.
+                                for (int k = 0; k < tUsages.Count && k < tReportCount; k++)
+                                {
+                                    uint field_index = tmpReportIndex + (uint)k * tReportSize;
+                                    if (tUsages[k] == 0x30)
+                                    {
+                                        mx_x_index = field_index;
+                                        mx_x_size = tReportSize;
+                                        b_x = true;
+                                    }
+                                    else if (tUsages[k] == 0x31)
+                                    {
+                                        mx_y_index = field_index;
+                                        mx_y_size = tReportSize;
+                                        b_y = true;
+                                    }
+                                    else if (tUsages[k] == 0x38)
+                                    {
+                                        mx_wheel_index = field_index;
+                                        mx_wheel_size = tReportSize;
+                                        b_wheel = true;
+                                    }
+                                }
+                                tmpReportIndex += tReportCount * tReportSize;
+                            }
                             else if (tMainCollectionType == 0x06 && tUsagePage == 0x01 && tUsage == 0x38)
                             {
                                 mx_wheel_index = tmpReportIndex;
@@ -362,6 +392,14 @@ internal class USBHID
                                 tmpReportIndex += tReportCount * tReportSize;
                                 b_y = true;
                             }
+                            else
+                            {
+                                tmpReportIndex += tReportCount * tReportSize;
+                            }
+                        }
+                        if (decoded.ItemType == ItemType.Main)
+                        {
+                            tUsages.Clear();
                         }
                     }
                     
@@ -406,9 +444,8 @@ internal class USBHID
                         {
                             if (result[0].Length == 2)
                             {
-                                // byte.Parse reads the text as decimal and throws on hex digits,
-                                // which would end the whole scan.
-                                endpoint = byte.Parse(result[0]);
+                                // The interface number is written in hex, as in mi_0a.
+                                endpoint = byte.Parse(result[0], System.Globalization.NumberStyles.HexNumber);
                                 endpoint += 129;
                             }
                         }

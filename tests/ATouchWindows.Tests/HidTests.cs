@@ -68,22 +68,27 @@ namespace ATouchWindows.Tests
         [Fact]
         public void scan_finds_keyboard_and_mouse_layouts()
         {
-            plug("keyboard", "scan-keyboard");
+            plug("keyboard", "scan-keyboard&mi_0a#1");
             plug("mouse", "scan-mouse");
             plug("mouse-xyz", "scan-mouse-xyz");
             Adapter a = new Adapter();
             List<HIDDEV> found = new USBHID(a.log, a.serial).scan_find(new List<string>(), HIDDEV.DEV_TYPE.ALL);
 
-            Assert.Equal(2, found.Count);
+            Assert.Equal(3, found.Count);
             HIDDEV keyboard = found.Find(d => d.dev_type == HIDDEV.DEV_TYPE.KEYBOARD);
             Assert.Equal(new object[] { 0x1A2C, 0x2124, 0u, 8u, 8u, 8u },
                 new object[] { keyboard.vid, keyboard.pid, keyboard.keyboard_key1_index, keyboard.keyboard_key1_size, keyboard.keyboard_key2_index, keyboard.keyboard_key2_size });
             // Report ID byte first, then 5 buttons and 3 bits of padding, X and Y of 16 bits, wheel of 8.
-            HIDDEV mouse = found.Find(d => d.dev_type == HIDDEV.DEV_TYPE.MOUSE);
+            HIDDEV mouse = found.Find(d => d.vid == 0x093A);
             Assert.Equal(new object[] { 0x093A, 0x2510, 8u, 5u, 16u, 16u, 32u, 16u, 48u, 8u },
                 new object[] { mouse.vid, mouse.pid, mouse.mouse_key_index, mouse.mouse_key_size, mouse.mouse_x_index, mouse.mouse_x_size, mouse.mouse_y_index, mouse.mouse_y_size, mouse.mouse_wheel_index, mouse.mouse_wheel_size });
             Assert.Contains("PATH:" + hid + "/scan-mouse/", a.log_box.Text);
-            Assert.DoesNotContain("scan-mouse-xyz", a.log_box.Text);
+            // Buttons, padding of 5 bits, then X, Y and wheel of 8 bits listed in one Input item.
+            HIDDEV xyz = found.Find(d => d.vid == 0x1BCF);
+            Assert.Equal(new object[] { 0u, 3u, 8u, 8u, 16u, 8u, 24u, 8u },
+                new object[] { xyz.mouse_key_index, xyz.mouse_key_size, xyz.mouse_x_index, xyz.mouse_x_size, xyz.mouse_y_index, xyz.mouse_y_size, xyz.mouse_wheel_index, xyz.mouse_wheel_size });
+            // The interface number of a composite device's path is hex: mi_0a gives 0x0a + 0x81.
+            Assert.Contains("endpoint: 8B", a.log_box.Text);
         }
 
         [Fact]
@@ -119,7 +124,7 @@ namespace ATouchWindows.Tests
         public void capture_fails_on_closed_port_rejected_or_several_devices()
         {
             Assert.Contains("ATouch未连接！写入失败", capture(HIDDEV.DEV_TYPE.KEYBOARD, false, "keyboard").log_box.Text);
-            Assert.Contains("未发现【鼠标】接口，扫描失败！", capture(HIDDEV.DEV_TYPE.MOUSE, true, "mouse-xyz").log_box.Text);
+            Assert.Contains("未发现【鼠标】接口，扫描失败！", capture(HIDDEV.DEV_TYPE.MOUSE, true, "keyboard").log_box.Text);
             Assert.Contains("不止发现一个【鼠标】接口，扫描失败！", capture(HIDDEV.DEV_TYPE.MOUSE, true, "mouse", "mouse").log_box.Text);
             Assert.Null(line.wait_for("add"));
         }
