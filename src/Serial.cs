@@ -107,10 +107,10 @@ namespace ATouchWindows
         /// </summary>
         private void SerialDataReceived(object sender, SerialDataReceivedEventArgs e)
         {
-            // The buffer is sized from BytesToRead at this moment; bytes that arrive later raise
-            // another event.
+            // The buffer is sized from BytesToRead at this moment and cut to what Read returns;
+            // bytes that arrive later raise another event.
             byte[] data = new byte[serialPort.BytesToRead];
-            serialPort.Read(data, 0, data.Length);
+            Array.Resize(ref data, serialPort.Read(data, 0, data.Length));
             message.recv(data);
             if (cb_log.Checked)
             {
