@@ -34,7 +34,7 @@ namespace ATouchWindows
             datas[1] = 0xDD;
 
             datas[2] = (byte)((msg.Length + 1 ) & 0xFF);  //长度 = 数据 + 协议类型(1)
-            datas[3] = (byte)(cmd);  //协议类型
+            datas[3] = cmd;  //协议类型
 
             msg.CopyTo(datas, 4);//协议数据
 
@@ -52,7 +52,7 @@ namespace ATouchWindows
         //发送获取ATouch的版本数据
         public void send_get_version()
         {
-            byte[] buff = creat((byte)(255), new byte[0] { });
+            byte[] buff = creat(255, new byte[0] { });
             serial.send(buff);
             Console.WriteLine(Easy.ToHexStrFromByte(buff));
         }
