@@ -35,7 +35,7 @@ namespace ATouchWindows
         /// </summary>
         public void updateUI(int id, String str)
         {
-            if (id == 1)
+            if (id == (int)Serial.Status.CONNECT)
             {
                 this.tssl_atouch.Text = str;
             }

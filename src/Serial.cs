@@ -150,7 +150,7 @@ namespace ATouchWindows
             }
             isOpen = false;
             bt_open.Text = "打开";
-            updateUI(1, string.Format("ATouch未连接"));
+            updateUI((int)Status.CONNECT, "ATouch未连接");
         }
 
 
