@@ -169,14 +169,14 @@ internal class USBHID
                 }
                 
                 var reportDescriptor = i.GetRawReportDescriptor();
-                bool isMouse = false, isKeyboard = false, isKeyboardFound = false;
+                bool isMouse = false, isKeyboard = false, isDeviceFound = false;
                 byte endpoint = 0;
                 string devname = "NULL";
                 uint tUsagePage = 0;
                 uint tUsage = 0;
                 uint tReportSize = 0;
                 uint tReportCount = 0;
-                uint tMainCollectionType = 0;
+                uint tInputFlags = 0;
                 uint tmpReportIndex = 0;
                 bool b_key1 = false;
                 bool b_key2 = false;
@@ -253,19 +253,19 @@ internal class USBHID
                         else if (decoded.ItemType == ItemType.Main
         && decoded.TagForMain == MainItemTag.Input)
                         {
-                            tMainCollectionType = decoded.DataValue;
+                            tInputFlags = decoded.DataValue;
                             // Input flags 0x02 mean a Variable field and 0x03 a Constant Variable
                             // field. With usage page 0x07 and usage 0x06 and 1-bit size, these
                             // become key1 and key2; every other field only moves the offset
                             // forward.
-                            if (tMainCollectionType == 0x02 && tUsage == 0x06 && tUsagePage == 0x07 && tReportSize == 1)
+                            if (tInputFlags == 0x02 && tUsage == 0x06 && tUsagePage == 0x07 && tReportSize == 1)
                             {
                                 key1_index = tmpReportIndex;
                                 key1_size = tReportCount * tReportSize;
                                 tmpReportIndex += tReportCount * tReportSize;
                                 b_key1 = true;
                             }
-                            else if (tMainCollectionType == 0x03 && tUsage == 0x06 && tUsagePage == 0x07 && tReportSize == 1)
+                            else if (tInputFlags == 0x03 && tUsage == 0x06 && tUsagePage == 0x07 && tReportSize == 1)
                             {
                                 key2_index = tmpReportIndex;
                                 key2_size = tReportCount * tReportSize;
@@ -324,18 +324,18 @@ internal class USBHID
                         else if (decoded.ItemType == ItemType.Main
         && decoded.TagForMain == MainItemTag.Input)
                         {
-                            tMainCollectionType = decoded.DataValue;
+                            tInputFlags = decoded.DataValue;
                             // Button page 0x09 with 1-bit Variable fields gives the button bits.
                             // Generic Desktop page 0x01 with relative flags 0x06 gives X 0x30, Y
                             // 0x31 and wheel 0x38.
-                            if (tMainCollectionType == 0x02 && tUsagePage == 0x09 && tReportSize == 1)
+                            if (tInputFlags == 0x02 && tUsagePage == 0x09 && tReportSize == 1)
                             {
                                 mx_key_index = tmpReportIndex;
                                 mx_key_size = tReportCount * tReportSize;
                                 tmpReportIndex += tReportCount * tReportSize;
                                 b_key = true;
                             }
-                            else if (tMainCollectionType == 0x03 && tUsagePage == 0x09 && tReportSize == 1)
+                            else if (tInputFlags == 0x03 && tUsagePage == 0x09 && tReportSize == 1)
                             {
                                 tmpReportIndex += tReportCount * tReportSize;
                             }
@@ -343,7 +343,7 @@ internal class USBHID
                             {
                                 tmpReportIndex += tReportCount * tReportSize;
                             }
-                            else if (tMainCollectionType == 0x06 && tUsagePage == 0x01 && tUsages.Count > 1)
+                            else if (tInputFlags == 0x06 && tUsagePage == 0x01 && tUsages.Count > 1)
                             {
                                 // Several usages in one Input item take one ReportSize field each,
                                 // in the order they are listed.
@@ -371,21 +371,21 @@ internal class USBHID
                                 }
                                 tmpReportIndex += tReportCount * tReportSize;
                             }
-                            else if (tMainCollectionType == 0x06 && tUsagePage == 0x01 && tUsage == 0x38)
+                            else if (tInputFlags == 0x06 && tUsagePage == 0x01 && tUsage == 0x38)
                             {
                                 mx_wheel_index = tmpReportIndex;
                                 mx_wheel_size = tReportCount * tReportSize;
                                 tmpReportIndex += tReportCount * tReportSize;
                                 b_wheel = true;
                             }
-                            else if (tMainCollectionType == 0x06 && tUsagePage == 0x01 && tUsage == 0x30)
+                            else if (tInputFlags == 0x06 && tUsagePage == 0x01 && tUsage == 0x30)
                             {
                                 mx_x_index = tmpReportIndex;
                                 mx_x_size = tReportCount * tReportSize;
                                 tmpReportIndex += tReportCount * tReportSize;
                                 b_x = true;
                             }
-                            else if (tMainCollectionType == 0x06 && tUsagePage == 0x01 && tUsage == 0x31)
+                            else if (tInputFlags == 0x06 && tUsagePage == 0x01 && tUsage == 0x31)
                             {
                                 mx_y_index = tmpReportIndex;
                                 mx_y_size = tReportCount * tReportSize;
@@ -475,9 +475,9 @@ internal class USBHID
                             hid.mouse_wheel_index = mx_wheel_index;
                             hid.mouse_wheel_size = mx_wheel_size;
                             rslt.Add(hid);
-                            // The flag is set for mice as well as keyboards. It only controls
-                            // whether the device details and descriptor dump are logged.
-                            isKeyboardFound = true;
+                            // The flag only controls whether the device details and descriptor
+                            // dump are logged.
+                            isDeviceFound = true;
                         }  
                     }
                     else if (isKeyboard)
@@ -495,14 +495,14 @@ internal class USBHID
                             hid.keyboard_key2_index = key2_index;
                             hid.keyboard_key2_size = key2_size;
                             rslt.Add(hid);
-                            isKeyboardFound = true;
+                            isDeviceFound = true;
                         }
                     }
 
 
 
 
-                    if (isKeyboardFound)
+                    if (isDeviceFound)
                     {
 
 
